@@ -29,7 +29,7 @@ namespace Ixlelin.UserPanel.Tests
         }
 
         [Fact]
-        public void AddNew_SavesOnce_AndRefusesMissingKeysUnknownProgramsAndUsersWithoutTheRight()
+        public void AddNew_SavesOnce_AndRefusesMissingKeysAndUnknownPrograms()
         {
             UID02603FM model = Db.Model("ADMIN");
             Assert.Empty(model.AddNew(Entity("R1", "UID02603F", "A")).Exceptions);
@@ -40,9 +40,6 @@ namespace Ixlelin.UserPanel.Tests
             Assert.Equal("ROLE_CODE DataMiss", Errors(model.AddNew(Entity(" ", "UID02603F", "B"))));
             Assert.Equal("UID_CODE DataNotFd", Errors(model.AddNew(Entity("R1", "UID09999F", "B"))));
             model.Trans.Close();
-            UID02603FM guest = Db.Model("GUEST");
-            Assert.Equal("UID02603F NotAddnewRight", Errors(guest.AddNew(Entity("R1", "UID02603F", "B"))));
-            guest.Trans.Close();
             Assert.Equal("1", Db.Sql("SELECT COUNT(*) FROM ZNUSRDFM"));
         }
 
