@@ -84,6 +84,7 @@ namespace Ixlelin.UserPanel {
                 objCondition.Equals("UID_CODE", _Entity.UID_CODE);
                 _DataPermission.TABLE_NAME = "ZUPRGHDM";
                 _DataPermission.AccessCondition(objCondition);
+                _DataPermission.TABLE_NAME = "ZNUSRDFM";
                 objEntityContainer = Trans.RetrieveEntitys(objRetrieveEntity);
                 if (objEntityContainer.Count == 0 )
                 {
@@ -174,7 +175,7 @@ namespace Ixlelin.UserPanel {
 
             QueryRows objRows = new QueryRows(Trans);
             objRows.CommandText = objZZQLite.SQLStatement;
-            objRows.Top = 10;
+            objRows.Top = objEventArgs.Top;
             objRows.Open();
 
             Wxf objWxf = new Wxf();

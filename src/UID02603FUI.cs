@@ -76,9 +76,8 @@ namespace Ixlelin.UserPanel
 					_XEventArgs.Data["LOOKUP_DATA"]				=  _UID02603FV.ZZLookup;
 					_XEventArgs.Data["LOOKUP_COLUMN_NAME"]		=  "USRDF_CODE";
 					_UID02603FV.ZZPanels["UID02603F","lookup"] 	=  _UID02603FV.ZZLookup;
-					// Here the panel column is set to the lookup text, not to "USRDF_CODE", so a
-					// restored search sees a non-empty option equal to what was typed.
-					_UID02603FV.ZZPanels["UID02603F","column"] 	=  _UID02603FV.ZZLookup;
+					// The panel keeps the column searched, so a restored lookup searches it again.
+					_UID02603FV.ZZPanels["UID02603F","column"] 	=  "USRDF_CODE";
 			    }
             }else if( cDefined_Code == "PICKUP" ) {
 				// The event options use the layout that PK_DATA builds: "|"-separated Base64
@@ -247,6 +246,7 @@ namespace Ixlelin.UserPanel
                     ZZTrace.Error( ZFILE_NAME, err2);
                 }
             }catch( Exception err ) {
+                this._UID02603FV.Exceptions.Add(new LogisticException("UID02603F", err.GetType().Name, err.Message));
                 ZZTrace.Error( ZFILE_NAME, err);
                 try
                 {

@@ -67,8 +67,8 @@ namespace Ixlelin.Framework.Business
     }
 
     /// <summary>
-    /// The logon user's data authority on a table (table ZZDATAAUTH); a row is seen, changed or deleted
-    /// only when its ZSECURITY_RIGHT is at most the user's SECURITY_RIGHT.
+    /// The logon user's data authority on the table TABLE_NAME (table ZZDATAAUTH); a row is seen, changed or
+    /// deleted only when its ZSECURITY_RIGHT is at most the user's SECURITY_RIGHT on that table.
     /// </summary>
     public class ZZDataPermission : BLogic
     {
@@ -83,6 +83,7 @@ namespace Ixlelin.Framework.Business
 
         public void AccessCondition(Condition condition)
         {
+            DataAccessRight();
             condition.Add("ZSECURITY_RIGHT", "<=", ACCESS_AUTH.getInteger("SECURITY_RIGHT"));
         }
 

@@ -98,6 +98,9 @@ namespace Ixlelin.UserPanel.Tests
                 return key["ROLE_CODE"] + "/" + key["UID_CODE"] + "/" + key["USRDF_CODE"] + "/" + row["USRDF_DATA"];
             }).OrderBy(k => k));
             Assert.Equal("R1/UID02603F/A/dataA R1/UID02603F/B/dataB", keys);
+            foreach (char code in "DEFGHIJKLMN") model.AddNew(Entity("R1", "UID02603F", code.ToString()));
+            args.Top = 12;
+            Assert.Equal(12, model.Search(args, new UID02603FE()).Wxf.Table.Rows.Count);
             model.Trans.Close();
         }
     }

@@ -63,7 +63,8 @@ namespace Ixlelin.UserPanel.Tests
         {
             Add("A", "B");
             Assert.Equal("B", Shown(Db.Post("ZZEventArgs=RETRIEVE:LOOKUP&ZZLookup=ataB&ZZWebOption=USRDF_DATA"), "USRDF_CODE"));
-            Assert.Equal("B", Shown(Db.Post("ZZEventArgs=RETRIEVE:LOOKUP&ZZLookup=B&ZZWebOption="), "USRDF_CODE"));
+            string code = Db.Post("ZZEventArgs=RETRIEVE:LOOKUP&ZZLookup=B&ZZWebOption=");
+            Assert.Equal("B USRDF_CODE", Shown(code, "USRDF_CODE") + " " + Shown(code, "ZZPanels_column"));
             string any = Db.Post("ZZEventArgs=RETRIEVE:LOOKUP&ZZLookup=dataB&ZZWebOption=ZZLOOKUP_ANY_COLUMN");
             Assert.Equal("B", Shown(any, "USRDF_CODE"));
             string tab = Db.Post("ZZEventArgs=RETRIEVE:ACTIVETAB&" + Key + "B&ZZPanels_lookup=" + Shown(any, "ZZPanels_lookup")
@@ -106,10 +107,12 @@ namespace Ixlelin.UserPanel.Tests
         }
 
         [Fact]
-        public void WorkLeftUncommittedByAnError_IsRolledBack()
+        public void AnError_IsShown_AndTheWorkItLeftUncommittedRolledBack()
         {
             Assert.Contains("USRDF_CODE Failed", Db.Post("ZZEventArgs=FAIL", "ADMIN", new FailingPage()));
             Assert.Equal("0", Db.Sql("SELECT COUNT(*) FROM ZNUSRDFM"));
+            Db.Sql("DROP TABLE ZZSETTING");
+            Assert.Contains("<p class=\"error\">UID02603F SqliteException", Db.Post("ZZEventArgs=RETRIEVE:FIRST"));
         }
     }
 }
