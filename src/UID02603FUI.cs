@@ -273,7 +273,6 @@ namespace Ixlelin.UserPanel
         {
             this._UID02603FV.OnInit(objHttpContext);
             
-            this.DbName			= this._UID02603FV.DbName;
             this.DbName						= _UID02603FV.DbName;
             this.ZZEventArgs				= _UID02603FV.ZZEventArgs;
             this.ZZVIEW_STATUS_CODE = _UID02603FV.ZZVIEW_STATUS_CODE;
