@@ -181,13 +181,11 @@ namespace Ixlelin.UserPanel {
             Wxf objWxf = new Wxf();
             objWxf.XDeclareStart();
             ZZCOLUMN _Column;
-            AttributeMapping objMap;
             String strPK_DATA;
             Object valObject;
             int K;
-            foreach (AttributeMapping m in objZZQLite.AttributeMappings)
+            foreach (AttributeMapping objMap in objZZQLite.AttributeMappings)
             {
-                objMap = m;
                 objWxf.XDeclare(objMap);
             }    
             objWxf.XDeclareFinal();
@@ -198,9 +196,8 @@ namespace Ixlelin.UserPanel {
                 strPK_DATA = "";
                 objWxf.AddNew();
                 K = 0;
-                foreach (AttributeMapping m in objZZQLite.AttributeMappings)
+                foreach (AttributeMapping objMap in objZZQLite.AttributeMappings)
                 {
-                    objMap = m;
                     valObject = objRows[K];
                     objWxf[objMap.Name] = valObject;
                     _Column.getDefault(objMap.TableName, objMap.ColumnName);
