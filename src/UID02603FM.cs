@@ -417,8 +417,6 @@ namespace Ixlelin.UserPanel {
                 return _Entity;
             }
             ZNUSRDFMEntity objEntity = new ZNUSRDFMEntity();
-            ZZHDKeyLib objHDKeyLib = new ZZHDKeyLib();
-            objHDKeyLib.Trans = Trans;
 
             objEntity.ROLE_CODE = _Entity.ROLE_CODE;
             objEntity.UID_CODE = _Entity.UID_CODE;

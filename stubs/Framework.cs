@@ -178,10 +178,6 @@ namespace Ixlelin.Framework.Business
             PK_COLUMN_BIT = Trans.PrimaryKeys(table).Contains(column);
         }
     }
-
-    public class ZZHDKeyLib : BLogic
-    {
-    }
 }
 
 namespace Ixlelin.Framework.Util
